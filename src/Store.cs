@@ -54,9 +54,9 @@ public class Store {
 
 	private readonly int StartMoney = 36363636;
 	private readonly int StartGold = 36363636;
-	private int _Money = 36363636;
-	private int _Gold = 36363636;
-	private int _MedicKit = 36363636;
+	private int _Money = -1;
+	private int _Gold = -1;
+	private int _MedicKit = -1;
 	
 	public Armor Armor1 = new Armor(Armor.Type.Armor1, 200, 0.003f, 0.1f, 1 * 36);
 	public Armor Armor2 = new Armor(Armor.Type.Armor2, 300,  0.005f, 0.2f, 1 * 36);
