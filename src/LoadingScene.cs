@@ -2,6 +2,7 @@ using UnityEngine;
 using Solvirel.AU;
 using DG.Tweening;
 using UniRx;
+using System;
 
 public class LoadingScene : MonoBehaviour {
 
@@ -9,5 +10,6 @@ public class LoadingScene : MonoBehaviour {
 	void Start () {
         // Called once when the loading scene starts.
         AUManager.Manager.ShowMinXSeconds();
+        Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ => Application.LoadLevel(Scenes.PlayScene));
     }
 }

@@ -6,4 +6,5 @@ using UnityEngine;
 public class Scenes {
 	public const string PlayScene = "PlayScene";
 	public const string MenuScene = "MenuScene";
+	public const string LoadingScene = "LoadingScene";
 }
