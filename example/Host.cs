@@ -33,54 +33,58 @@ public static class Host
         PlayerPrefs.Save();
     }
 
-    /// <summary>Runs one command, then at least one frame.</summary>
+    /// <summary>Runs one command, then at least one frame. A mistyped command only prints why.</summary>
     public static void Execute(string line, TextWriter output)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length > 0)
+        Action command = null;
+        try
         {
-            try
-            {
-                Run(words, output);
-            }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
-            {
-                output.WriteLine("? " + e.Message);
-            }
+            if (words.Length > 0) command = Parse(words, output);
         }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+        {
+            output.WriteLine("? " + e.Message);
+        }
+        if (command != null) command();
         Engine.Frame(FrameTime);
     }
 
-    static void Run(string[] words, TextWriter output)
+    static Action Parse(string[] words, TextWriter output)
     {
         switch (words[0])
         {
             case "call":
-                Call(words[1], words.Skip(2).ToArray(), output);
-                break;
+                return Call(words[1], words.Skip(2).ToArray(), output);
             case "key":
+                KeyCode key = Enum.Parse<KeyCode>(words[1]);
                 float seconds = words.Length > 2 ? float.Parse(words[2]) : 0;
-                Engine.HoldKey(Enum.Parse<KeyCode>(words[1]), seconds);
-                Wait(seconds);
-                break;
+                return () =>
+                {
+                    Engine.HoldKey(key, seconds);
+                    Wait(seconds);
+                };
             case "wait":
-                Wait(float.Parse(words[1]));
-                break;
+                float time = float.Parse(words[1]);
+                return () => Wait(time);
             case "load":
                 // The scene is replaced at the end of this frame and started in the next.
-                Application.LoadLevel(words[1]);
-                Engine.Frame(FrameTime);
-                break;
+                return () =>
+                {
+                    Application.LoadLevel(words[1]);
+                    Engine.Frame(FrameTime);
+                };
             case "show":
-                Show(output);
-                break;
+                return () => Show(output);
             case "inspect":
                 object target = Find(words[1]);
-                foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                return () =>
                 {
-                    output.WriteLine(f.Name + ": " + Format(f.GetValue(target), true));
-                }
-                break;
+                    foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    {
+                        output.WriteLine(f.Name + ": " + Format(f.GetValue(target), true));
+                    }
+                };
             default:
                 throw new ArgumentException("unknown command " + words[0]);
         }
@@ -103,23 +107,26 @@ public static class Host
         return found;
     }
 
-    static void Call(string spec, string[] args, TextWriter output)
+    static Action Call(string spec, string[] args, TextWriter output)
     {
         int dot = spec.LastIndexOf('.');
         object target = Find(spec.Substring(0, dot));
         MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == spec.Substring(dot + 1) && m.GetParameters().Length == args.Length);
         if (method == null) throw new ArgumentException("no method " + spec + " with " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-        object result = null;
-        try
+        return () =>
         {
-            result = method.Invoke(target, values);
-        }
-        catch (TargetInvocationException e)
-        {
-            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
-        if (method.ReturnType != typeof(void)) output.WriteLine(Format(result, true));
+            object result = null;
+            try
+            {
+                result = method.Invoke(target, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            if (method.ReturnType != typeof(void)) output.WriteLine(Format(result, true));
+        };
     }
 
     static object Convert(string text, Type type)

@@ -89,11 +89,18 @@ namespace UnityEngine
         {
             string name = PendingScene;
             PendingScene = null;
+            Action build;
+            if (!Builders.TryGetValue(name, out build))
+            {
+                // As Unity does for a scene missing from the build.
+                Debug.Log("Scene '" + name + "' couldn't be loaded: it is not in the build");
+                return;
+            }
             foreach (GameObject o in Objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(o);
             DOTween.Tweens.Clear();
             Doomed.Clear();
             Loading = true;
-            Builders[name]();
+            build();
             Loading = false;
             SceneName = name;
             foreach (GameObject o in Objects.Where(o => o.transform.parent == null).ToList()) Awaken(o);
