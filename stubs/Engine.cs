@@ -21,7 +21,8 @@ namespace UnityEngine
         internal static string PendingScene;
         internal static float GameTime;
         static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
-        static readonly List<KeyValuePair<GameObject, float>> Doomed = new List<KeyValuePair<GameObject, float>>();
+        /// <summary>Objects to destroy, with the game time left.</summary>
+        static readonly Dictionary<GameObject, float> Doomed = new Dictionary<GameObject, float>();
         static bool Loading;
 
         /// <summary>Set by Application.Quit.</summary>
@@ -68,14 +69,11 @@ namespace UnityEngine
             }
             Scheduler.AdvanceBy(TimeSpan.FromSeconds(Time.deltaTime));
             DOTween.Update(Time.deltaTime, seconds);
-            for (int i = 0; i < Doomed.Count; i++)
+            foreach (GameObject o in Doomed.Keys.ToList())
             {
-                Doomed[i] = new KeyValuePair<GameObject, float>(Doomed[i].Key, Doomed[i].Value - Time.deltaTime);
-            }
-            foreach (var doomed in Doomed.Where(d => d.Value <= 0).ToList())
-            {
-                Doomed.Remove(doomed);
-                DestroyNow(doomed.Key);
+                if ((Doomed[o] -= Time.deltaTime) > 0) continue;
+                Doomed.Remove(o);
+                DestroyNow(o);
             }
             PressedKeys.Clear();
             foreach (KeyCode key in HeldKeys.Keys.ToList())
@@ -145,7 +143,7 @@ namespace UnityEngine
 
         internal static void Destroy(GameObject o, float delay)
         {
-            Doomed.Add(new KeyValuePair<GameObject, float>(o, delay));
+            Doomed[o] = delay;
         }
 
         static void DestroyNow(GameObject o)
