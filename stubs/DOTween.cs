@@ -153,7 +153,7 @@ namespace DG.Tweening
 
         public static void DOKill(this Transform target, bool complete = false)
         {
-            DOTween.Kill(t => t.target == target, complete);
+            DOTween.Kill(t => ReferenceEquals(t.target, target), complete);
         }
     }
 }
