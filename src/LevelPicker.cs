@@ -48,7 +48,14 @@ public class LevelPicker : MonoBehaviour
 
     void OnDestroy()
     {
-
+        if (SelectedLevelTimer != null)
+        {
+            SelectedLevelTimer.Dispose();
+        }
+        if (ScrollToLastTimer != null)
+        {
+            ScrollToLastTimer.Dispose();
+        }
     }
     void OnUpdateCurrentLevel(int mapIndex, int levelIndex)
     {
