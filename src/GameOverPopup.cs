@@ -44,10 +44,10 @@ public class GameOverPopup : MonoBehaviour
     }
     public void OnClickedHome()
     {
-        Application.LoadLevel("MenuScene");
+        Application.LoadLevel(Scenes.MenuScene);
     }
     public void OnClickedReplay()
     {
-        Application.LoadLevel("PlayScene");
+        Application.LoadLevel(Scenes.PlayScene);
     }
 }

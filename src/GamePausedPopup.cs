@@ -39,7 +39,7 @@ public class GamePausedPopup : MonoBehaviour
     {
         // Time scale carries over into the loaded scene, so it is reset before loading.
         Time.timeScale = 1;
-        Application.LoadLevel("MenuScene");
+        Application.LoadLevel(Scenes.MenuScene);
     }
     public void OnClickedResume()
     {
@@ -48,6 +48,6 @@ public class GamePausedPopup : MonoBehaviour
     public void OnClickedReplay()
     {
         Time.timeScale = 1;
-        Application.LoadLevel("PlayScene");
+        Application.LoadLevel(Scenes.PlayScene);
     }
 }
