@@ -72,9 +72,9 @@ public class GameView : MonoBehaviour
     /// </summary>
     void onConsumedSecondsChanged(int ConsumedSecondsGame)
     {
-        int minus = ConsumedSecondsGame / 60;
+        int minutes = ConsumedSecondsGame / 60;
         int seconds = ConsumedSecondsGame % 60;
-        ConsumedSecondsLabel.text = (minus >= 10 ? "" : "0") + minus + ":" + (seconds >= 10 ? "" : "0") + seconds;
+        ConsumedSecondsLabel.text = (minutes >= 10 ? "" : "0") + minutes + ":" + (seconds >= 10 ? "" : "0") + seconds;
     }
     void onStateChanged(GameController.GameState state)
     {
