@@ -46,7 +46,7 @@ public class LevelItem : MonoBehaviour
         {
             Lock.gameObject.SetActive(!Level.IsUnlocked);
             // Locked levels get a grey background, unlocked ones full white.
-            Backgound.color = Level.IsUnlocked ? (Color)new Color32(0xff, 0xff, 0xff, 255) : (Color)new Color32(87, 87, 87, 255);
+            Backgound.color = Level.IsUnlocked ? new Color32(0xff, 0xff, 0xff, 255) : new Color32(87, 87, 87, 255);
         }
     }
 

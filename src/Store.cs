@@ -280,7 +280,7 @@ public class Store {
 			// Writes only on change.
 			if (_EquippedArmor != value) {
 				_EquippedArmor = value;
-				PlayerPrefs.SetInt("EquippedArmor", (int)(Armor.Type)_EquippedArmor);
+				PlayerPrefs.SetInt("EquippedArmor", (int)_EquippedArmor);
 			}
 		}
 	}
